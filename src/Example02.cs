@@ -62,10 +62,19 @@ namespace AsynchronousPrograming
 
         private static async Task GetNumberOfCharactersExample()
         {
-            int result = await GetNumberOfCharactersAsync();
+            // Nothing awaits this task, so a failed read is caught and shown here.
+            try
+            {
+                int result = await GetNumberOfCharactersAsync();
 
-            Console.WriteLine(string.Format("The result is: {0}", result) + Environment.NewLine +
-               "Press any key to continue with the demonstration...");
+                Console.WriteLine(string.Format("The result is: {0}", result) + Environment.NewLine +
+                   "Press any key to continue with the demonstration...");
+            }
+            catch (Exception ex)
+            {
+                Console.WriteLine(string.Format("Counting the characters failed due to {0}", ex.Message) +
+                   Environment.NewLine + "Press any key to continue with the demonstration...");
+            }
         }
 
         private static async Task<int> GetNumberOfCharactersAsync()

@@ -34,6 +34,21 @@ namespace AsynchronousPrograming.Tests
         }
 
         [Fact]
+        public void Example02ReportsAMissingSampleFile()
+        {
+            string sample = Path.Combine(SourceDirectory, "SampleData", "LoremIpsum.txt");
+            File.Move(sample, sample + ".moved");
+            try
+            {
+                Assert.Contains("Counting the characters failed due to", ProgramRun.Output());
+            }
+            finally
+            {
+                File.Move(sample + ".moved", sample);
+            }
+        }
+
+        [Fact]
         public void Example02DownloadsEveryPageIntoItsOwnFile()
         {
             string webPages = Path.Combine(SourceDirectory, "WebPages");
