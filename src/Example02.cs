@@ -110,14 +110,14 @@ namespace AsynchronousPrograming
                     Console.WriteLine(string.Format("Begin to download page: {0}", url.Remove(0, 7)));
 
                     // Path of the file the page is saved to.
-                    string downloadToDirectory = AppDomain.CurrentDomain.BaseDirectory +
+                    string downloadToFile = AppDomain.CurrentDomain.BaseDirectory +
                         @"..\..\WebPages\" + url.Remove(0, 7).Replace("/", "") + ".html";
 
                     // Let us download the page using the default network credentials.
                     webClient.Credentials = CredentialCache.DefaultNetworkCredentials;
 
                     // Downloading of web page is performed asynchronously now (DownloadFileTaskAsync method).
-                    await webClient.DownloadFileTaskAsync(new Uri(url), downloadToDirectory);
+                    await webClient.DownloadFileTaskAsync(new Uri(url), downloadToFile);
 
                     // Let us show which page we have downloaded.
                     Console.WriteLine(string.Format("Succesfully downloaded: {0}", url.Remove(0, 7)));
