@@ -13,6 +13,8 @@ namespace AsynchronousPrograming.Tests
         private static readonly string SourceDirectory =
             Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "..", "..");
 
+        private static readonly string SampleFile = Path.Combine(SourceDirectory, "SampleData", "LoremIpsum.txt");
+
         [Fact]
         public void Example01ProceduresRunWhileRunGoesOnAndTheResultIsPrinted()
         {
@@ -28,7 +30,7 @@ namespace AsynchronousPrograming.Tests
         [Fact]
         public void Example02CountsTheCharactersOfTheSampleFile()
         {
-            string text = File.ReadAllText(Path.Combine(SourceDirectory, "SampleData", "LoremIpsum.txt"));
+            string text = File.ReadAllText(SampleFile);
 
             Assert.Contains(string.Format("The result is: {0}", text.Length), ProgramRun.Output());
         }
@@ -36,15 +38,14 @@ namespace AsynchronousPrograming.Tests
         [Fact]
         public void Example02ReportsAMissingSampleFile()
         {
-            string sample = Path.Combine(SourceDirectory, "SampleData", "LoremIpsum.txt");
-            File.Move(sample, sample + ".moved");
+            File.Move(SampleFile, SampleFile + ".moved");
             try
             {
                 Assert.Contains("Counting the characters failed due to", ProgramRun.Output());
             }
             finally
             {
-                File.Move(sample + ".moved", sample);
+                File.Move(SampleFile + ".moved", SampleFile);
             }
         }
 
